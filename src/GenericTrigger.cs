@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.Experimental.Rendering;
+
+/// <summary>
+/// Runs its event once, the first time the Player enters the trigger.
+/// </summary>
+public class GenericTrigger : MonoBehaviour
+{
+    public UnityEvent OnTrigger;
+
+    void OnTriggerEnter2D(Collider2D col2D)
+    {
+        // Is the object that enters the collision tagged 'Player'?
+        if (col2D.tag == "Player")
+        {
+            OnTrigger.Invoke();
+            // Disabling the component stops the event from firing again.
+            this.enabled = false;
+        }
+    }
+}
