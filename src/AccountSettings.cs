@@ -37,6 +37,7 @@ public class AccountSettings : MonoBehaviour
         }else{
             MuteSound(SaveLoadHandler.coreData.soundMute);
         }
+        SetQuality(SaveLoadHandler.coreData.quality, false);
     }
 
     void Start()
@@ -122,7 +123,7 @@ public class AccountSettings : MonoBehaviour
 
     public void RestoreSuccess()
     {
-        SaveLoadHandler.coreData.noAds = false;
+        SaveLoadHandler.coreData.noAds = true;
         SaveLoadHandler.SaveCoreData();
     }
 }

@@ -160,9 +160,8 @@ public class CosmeticController : MonoBehaviour
         h_UI.AssignItemUILayered(dDataBase, itemBase.id, bodyPart);
         h_UI.CheckLocked(itemBase.locked);
         h_UI.parentScroll = dPanel;
-        // Taken before UpdateScroll, so it equals the button count at that moment; Start instead
-        // uses Count-1 after AddChild.
-        h_UI.indexInScrollSnap = dPanel.bttn.Count;
+        // AddChild made the slot the last button, as in Start.
+        h_UI.indexInScrollSnap = dPanel.bttn.Count-1;
         dSlotLisr.Add(h_UI);
         dPanel.UpdateScroll();
 
@@ -265,17 +264,17 @@ public class CosmeticController : MonoBehaviour
     }
     /// <summary>
     /// Hair and skin go back to their first entry only when the saved index is above 1; the other
-    /// parts re-equip their current saved entry when it is above 0 and in range.
+    /// parts go back to entry 0, no accessory, when the saved index is above 0 and in range.
     /// </summary>
     public void NoOutFit()
     {
         if(GeneralGameController.instance.cosmetics.HairStyle > 1 && GeneralGameController.instance.cosmetics.HairStyle < database.hairLists.list.Length) database.hairLists.list[0].EquipThis();
         if(GeneralGameController.instance.cosmetics.SkinColor > 1 && GeneralGameController.instance.cosmetics.SkinColor < database.skinLists.list.Length) database.skinLists.list[0].EquipThis();
-        if(GeneralGameController.instance.cosmetics.Butt > 0 && GeneralGameController.instance.cosmetics.Butt < database.buttLists.list.Length) database.buttLists.list[GeneralGameController.instance.cosmetics.Butt].EquipThis();
-        if(GeneralGameController.instance.cosmetics.LeftWrist > 0 && GeneralGameController.instance.cosmetics.LeftWrist < database.wraistLists.list.Length) database.wraistLists.list[GeneralGameController.instance.cosmetics.LeftWrist].EquipThis();
-        if(GeneralGameController.instance.cosmetics.LeftAnkle > 0 && GeneralGameController.instance.cosmetics.LeftAnkle < database.ankleLists.list.Length) database.ankleLists.list[GeneralGameController.instance.cosmetics.LeftAnkle].EquipThis();
-        if(GeneralGameController.instance.cosmetics.LeftShoulder > 0 && GeneralGameController.instance.cosmetics.LeftShoulder < database.leftShoulderLists.list.Length) database.leftShoulderLists.list[GeneralGameController.instance.cosmetics.LeftShoulder].EquipThis();
-        if(GeneralGameController.instance.cosmetics.RightThigh > 0 && GeneralGameController.instance.cosmetics.RightThigh < database.rightThighLists.list.Length) database.rightThighLists.list[GeneralGameController.instance.cosmetics.RightThigh].EquipThis();
+        if(GeneralGameController.instance.cosmetics.Butt > 0 && GeneralGameController.instance.cosmetics.Butt < database.buttLists.list.Length) database.buttLists.list[0].EquipThis();
+        if(GeneralGameController.instance.cosmetics.LeftWrist > 0 && GeneralGameController.instance.cosmetics.LeftWrist < database.wraistLists.list.Length) database.wraistLists.list[0].EquipThis();
+        if(GeneralGameController.instance.cosmetics.LeftAnkle > 0 && GeneralGameController.instance.cosmetics.LeftAnkle < database.ankleLists.list.Length) database.ankleLists.list[0].EquipThis();
+        if(GeneralGameController.instance.cosmetics.LeftShoulder > 0 && GeneralGameController.instance.cosmetics.LeftShoulder < database.leftShoulderLists.list.Length) database.leftShoulderLists.list[0].EquipThis();
+        if(GeneralGameController.instance.cosmetics.RightThigh > 0 && GeneralGameController.instance.cosmetics.RightThigh < database.rightThighLists.list.Length) database.rightThighLists.list[0].EquipThis();
     }
     public void SaveOutFitToCloud()
     {

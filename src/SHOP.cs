@@ -164,12 +164,12 @@ public class SHOP : MonoBehaviour
         switch (productID)
         {
             case "NoAds":
-                SaveLoadHandler.coreData.noAds = false; //TEST TO ENABLE ADS AGAIN
+                SaveLoadHandler.coreData.noAds = true;
                 SaveLoadHandler.SaveCoreData();
                 break;
 
             case "1500_Coins":
-                GiveMoney(500);
+                GiveMoney(1500);
                 break;
 
             case "9000_Coins":
@@ -188,6 +188,7 @@ public class SHOP : MonoBehaviour
 
     void Refresh()
     {
+        moneyTxt.text = bank.coins.ToString();
         if (noAdsOption != null)
         {
             if (SaveLoadHandler.coreData.noAds == true)
@@ -196,7 +197,7 @@ public class SHOP : MonoBehaviour
             }
             else
             {
-                noAdsOption.SetActive(false);
+                noAdsOption.SetActive(true);
             }
         }
     }

@@ -20,7 +20,7 @@ public class ScrollController : MonoBehaviour
     
 
     private bool isDraging;
-    private float targetH;
+    protected float targetH;
 
     private bool LerpH = true;
     private bool snapInH = true;
@@ -36,7 +36,7 @@ public class ScrollController : MonoBehaviour
     public float scaleBig;
     public float scaleSmall;
 
-    private float[] points;
+    protected float[] points;
     private float ContentWidth;
 
     private int previousItemIndex;
@@ -56,8 +56,7 @@ public class ScrollController : MonoBehaviour
     }
 
     /// <summary>
-    /// Must be called before the end of the frame in which this is enabled, because DelayOnEnable
-    /// uses the layout and offsets set here.
+    /// Called on enable, because DelayOnEnable uses the layout and offsets set here.
     /// </summary>
     public void Init()
     {
@@ -70,10 +69,11 @@ public class ScrollController : MonoBehaviour
 
     void OnEnable()
     {
+        Init();
         StartCoroutine(DelayOnEnable());
     }
 
-    IEnumerator DelayOnEnable()
+    protected IEnumerator DelayOnEnable()
     {
         // Waits one frame so the layout has placed the items before their positions are read.
         yield return new WaitForEndOfFrame();

@@ -1,0 +1,12 @@
+public enum CosmeticPart
+{
+    Skin,
+    Hair,
+    Butt,
+    Wrist,
+    Ankle,
+    LeftShoulder,
+    RightShoulder,
+    LeftThigh,
+    RightThigh
+}

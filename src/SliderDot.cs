@@ -1,0 +1,6 @@
+/// <summary>
+/// A hold that slides along its capsule.
+/// </summary>
+public class SliderDot : Dot
+{
+}
