@@ -119,7 +119,12 @@ namespace PlayFab
         {
             ExecuteCloudScriptResult reply;
             if (!IsClientLoggedIn()) errorCallback(NotLoggedIn());
-            else if (!CloudScriptReplies.TryGetValue(request.FunctionName, out reply)) errorCallback(Fail(400, PlayFabErrorCode.CloudScriptNotFound, "No CloudScript function " + request.FunctionName));
+            else if (!CloudScriptReplies.TryGetValue(request.FunctionName, out reply))
+            {
+                PlayFabError error = Fail(400, PlayFabErrorCode.CloudScriptNotFound, "No CloudScript function " + request.FunctionName);
+                error.ErrorDetails = new Dictionary<string, List<string>> { { "FunctionName", new List<string> { request.FunctionName } } };
+                errorCallback(error);
+            }
             else
             {
                 reply.FunctionName = request.FunctionName;
