@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// State of the current climb and the pages shown when it ends.
+/// State of the current climb and the pages shown when it ends; the revive page gives way to them.
 /// </summary>
 public class GameController : MonoBehaviour
 {
@@ -27,12 +27,14 @@ public class GameController : MonoBehaviour
     public void LoseGame()
     {
         gameState = GameState.Lost;
+        revivePage.SetActive(false);
         losePage.SetActive(true);
     }
 
     public void GameDieingNoName()
     {
         gameState = GameState.EnteringName;
+        revivePage.SetActive(false);
         noNamePage.SetActive(true);
     }
 
