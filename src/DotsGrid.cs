@@ -196,6 +196,11 @@ public class DotsGrid : MonoBehaviour
             }
         }
 
+        for (int i = 0; i < collectableList.Count; i++)
+        {
+            collectableList[i].gameObject.SetActive(false);
+        }
+
         currentLevel = GS.FindLevelByHeight(transform.position.y);
         if (currentLevel != null)
         {
