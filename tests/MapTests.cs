@@ -2,13 +2,11 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
-using L = DifficultyDataBase.Levels;
-using S = DifficultyDataBase.SpecialObjects;
 
 public class MapTests : TestBase
 {
-    static L Lv(float h, int dots, float sp, float life, int coins, params S[] so)
-        => new L { height = h, dotsDensity = dots, dotSpacing = sp, hasLifeTimeChance = life, minDotLifetime = 4, maxDotLifetime = 5, collectableDensity = coins, collectableSpacing = new[] { sp, sp }, specialObjects = so };
+    static DifficultyDataBase.Levels Lv(float h, int dots, float sp, float life, int coins, params DifficultyDataBase.SpecialObjects[] so)
+        => new DifficultyDataBase.Levels { height = h, dotsDensity = dots, dotSpacing = sp, hasLifeTimeChance = life, minDotLifetime = 4, maxDotLifetime = 5, collectableDensity = coins, collectableSpacing = new[] { sp, sp }, specialObjects = so };
 
     static GameObject Pre(string n, bool on = true)
     {
@@ -27,7 +25,7 @@ public class MapTests : TestBase
         return d;
     }
 
-    static GridSpawner Map(params L[] levels)
+    static GridSpawner Map(params DifficultyDataBase.Levels[] levels)
     {
         var d = ScriptableObject.CreateInstance<DifficultyDataBase>();
         d.gridSize = 10;
@@ -84,7 +82,7 @@ public class MapTests : TestBase
             p.Poolers = new[] { n };
         });
         EngineHost.Frame();
-        var gs = Map(Lv(-100, 12, 0.5f, 0, 3), Lv(40, 8, 3, 100, 2, new S { minDensity = 1, maxDensity = 2 }), Lv(200, 20, 50, 0, 0));
+        var gs = Map(Lv(-100, 12, 0.5f, 0, 3), Lv(40, 8, 3, 100, 2, new DifficultyDataBase.SpecialObjects { minDensity = 1, maxDensity = 2 }), Lv(200, 20, 50, 0, 0));
         var low = Tile(gs, 40, 0);
         Assert.Equal((12, 3, 0, true, false), (Dots(low).Length, Coins(low).Length, pool.GetComponentsInChildren<SpecialObject>().Length, low.startLine.activeSelf, low.heightLine.activeSelf));
         Assert.All(Dots(low), d => Assert.Equal("", d.timeTxt.text));

@@ -3,11 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using G = GeneralGameController;
-using S = SaveLoadHandler;
-using E = UnityEngine.EngineHost;
-using GS = GameController.GameState;
-using NA = Noodle.NoodleSingleton<Noodle.NoodleAds>;
 
 public class SaveAndShopTests : TestBase
 {
@@ -25,10 +20,10 @@ public class SaveAndShopTests : TestBase
         return Go(true).AddComponent<T>();
     }
 
-    static S.CoreData Core()
+    static SaveLoadHandler.CoreData Core()
     {
-        S.LoadGame();
-        return S.coreData;
+        SaveLoadHandler.LoadGame();
+        return SaveLoadHandler.coreData;
     }
 
     [Fact]
@@ -38,9 +33,9 @@ public class SaveAndShopTests : TestBase
         Toggle snd = null;
         AccountSettings a = null;
         GameObject blur = null, fade = null;
-        E.Build(() =>
+        EngineHost.Build(() =>
         {
-            new GameObject().AddComponent<G>();
+            new GameObject().AddComponent<GeneralGameController>();
             a = new GameObject().AddComponent<AccountSettings>();
             a.blurShadowFilter = blur = Go();
             a.reloadSceneFade = fade = Go();
@@ -49,7 +44,7 @@ public class SaveAndShopTests : TestBase
             a.inputField = C<InputField>();
             snd.onValueChanged.AddListener(a.MuteSound);
         });
-        E.Frame();
+        EngineHost.Frame();
         Assert.True(blur.activeSelf && q[2].isOn);
         a.SetQualityLow();
         Assert.False(blur.activeSelf);
@@ -60,7 +55,7 @@ public class SaveAndShopTests : TestBase
         a.SetQualityMid();
         QualitySettings.SetQualityLevel(2);
         blur.SetActive(true);
-        S.LoadGame();
+        SaveLoadHandler.LoadGame();
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.False(blur.activeSelf);
         Assert.True(q[1].isOn);
@@ -69,32 +64,32 @@ public class SaveAndShopTests : TestBase
         Assert.True(Core().soundMute);
         AudioListener.pause = false;
         Make<AccountSettings>();
-        E.Frame();
+        EngineHost.Frame();
         Assert.True(AudioListener.pause);
         a.inputField.text = "Bob";
         a.CheckNameOK();
         a.inputField.text = "";
         a.CheckNameOK();
         a.RestoreSuccess();
-        S.LoadGame();
-        Assert.Equal("Bob", S.nameData.username);
-        Assert.True(S.coreData.noAds);
-        var g = G.instance;
+        SaveLoadHandler.LoadGame();
+        Assert.Equal("Bob", SaveLoadHandler.nameData.username);
+        Assert.True(SaveLoadHandler.coreData.noAds);
+        var g = GeneralGameController.instance;
         a.ResetProgress();
-        E.Frame();
+        EngineHost.Frame();
         Assert.True(g == null && fade.activeSelf);
-        S.LoadGame();
-        Assert.Equal("", S.nameData.username);
+        SaveLoadHandler.LoadGame();
+        Assert.Equal("", SaveLoadHandler.nameData.username);
     }
 
     [Fact]
     public void Pause()
     {
-        S.LoadGame();
+        SaveLoadHandler.LoadGame();
         Time.timeScale = 0.5f;
         GameObject scr = null, ui = null;
         AppPaused p = null;
-        E.Build(() =>
+        EngineHost.Build(() =>
         {
             new GameObject().AddComponent<GameController>();
             p = new GameObject().AddComponent<AppPaused>();
@@ -102,40 +97,40 @@ public class SaveAndShopTests : TestBase
             p.UI_toIgnore = new[] { ui = Go(true) };
         });
         var gc = GameController.instance;
-        E.Frame();
-        E.Broadcast("OnApplicationFocus", false);
+        EngineHost.Frame();
+        EngineHost.Broadcast("OnApplicationFocus", false);
         Assert.False(scr.activeSelf);
         Assert.True(AudioListener.pause);
-        E.Broadcast("OnApplicationFocus", true);
+        EngineHost.Broadcast("OnApplicationFocus", true);
         Assert.False(AudioListener.pause);
         ui.SetActive(false);
-        E.Frame();
-        E.Broadcast("OnApplicationPause", true);
-        E.Broadcast("OnApplicationFocus", true);
+        EngineHost.Frame();
+        EngineHost.Broadcast("OnApplicationPause", true);
+        EngineHost.Broadcast("OnApplicationFocus", true);
         Assert.True(scr.activeSelf && AudioListener.pause);
         Assert.Equal(0, Time.timeScale);
-        S.coreData.soundMute = true;
+        SaveLoadHandler.coreData.soundMute = true;
         p.OnUnPause();
         Assert.True(!scr.activeSelf && AudioListener.pause);
         Assert.Equal(0.5f, Time.timeScale);
-        gc.gameState = GS.Lost;
-        E.Frame();
-        E.Broadcast("OnApplicationFocus", false);
+        gc.gameState = GameController.GameState.Lost;
+        EngineHost.Frame();
+        EngineHost.Broadcast("OnApplicationFocus", false);
         Assert.False(scr.activeSelf);
-        gc.gameState = GS.Playing;
-        E.Frame();
-        E.Broadcast("OnApplicationFocus", false);
+        gc.gameState = GameController.GameState.Playing;
+        EngineHost.Frame();
+        EngineHost.Broadcast("OnApplicationFocus", false);
         Assert.True(scr.activeSelf);
         Assert.Equal(0, Time.timeScale);
     }
 
     YouDiedPage Died(int coins)
     {
-        S.LoadGame();
-        S.currencyData.coins = coins;
-        NA.Instance = new NoodleAds();
+        SaveLoadHandler.LoadGame();
+        SaveLoadHandler.currencyData.coins = coins;
+        NoodleSingleton<NoodleAds>.Instance = new NoodleAds();
         YouDiedPage d = null;
-        E.Build(() =>
+        EngineHost.Build(() =>
         {
             var gc = new GameObject().AddComponent<GameController>();
             gc.losePage = Go();
@@ -152,10 +147,10 @@ public class SaveAndShopTests : TestBase
 
     static void Again(GameObject page, string name)
     {
-        S.nameData.username = name;
+        SaveLoadHandler.nameData.username = name;
         page.SetActive(false);
         page.SetActive(true);
-        E.Frames(60, 0.1f);
+        EngineHost.Frames(60, 0.1f);
     }
 
     [Fact]
@@ -163,26 +158,26 @@ public class SaveAndShopTests : TestBase
     {
         var d = Died(0);
         var gc = GameController.instance;
-        S.nameData.username = "Bob";
+        SaveLoadHandler.nameData.username = "Bob";
         Time.timeScale = 0;
-        E.Frames(200);
+        EngineHost.Frames(200);
         Assert.Equal(0.2f, d.timerBar.fillAmount, 2);
         d.shop.SetActive(true);
-        E.Frames(100, 0.1f);
+        EngineHost.Frames(100, 0.1f);
         d.shop.SetActive(false);
         new GameObject().AddComponent<AdManager>();
-        NA.Instance.Initialize(true);
+        NoodleSingleton<NoodleAds>.Instance.Initialize(true);
         d.AdReviveRequest();
-        E.Frames(100, 0.1f);
-        Assert.Equal(GS.Playing, gc.gameState);
-        NA.Instance.EndRewardedAd(false);
-        E.Frames(20, 0.1f);
-        Assert.Equal(GS.Lost, gc.gameState);
+        EngineHost.Frames(100, 0.1f);
+        Assert.Equal(GameController.GameState.Playing, gc.gameState);
+        NoodleSingleton<NoodleAds>.Instance.EndRewardedAd(false);
+        EngineHost.Frames(20, 0.1f);
+        Assert.Equal(GameController.GameState.Lost, gc.gameState);
         Assert.True(gc.losePage.activeSelf);
         Assert.False(gc.revivePage.activeSelf);
         Assert.Equal(0, gc.allowRevive);
         Again(gc.revivePage, "");
-        Assert.Equal(GS.EnteringName, gc.gameState);
+        Assert.Equal(GameController.GameState.EnteringName, gc.gameState);
         gc.noNamePage.SetActive(false);
         Again(gc.revivePage, "Nood Climbr");
         Assert.True(gc.noNamePage.activeSelf);
@@ -203,7 +198,7 @@ public class SaveAndShopTests : TestBase
         Assert.True(d.shop.activeSelf && gc.revivePage.activeSelf);
         Assert.Equal(100, d.bank.coins);
         Assert.Equal(1, resets);
-        S.coreData.noAds = true;
+        SaveLoadHandler.coreData.noAds = true;
         d.AdReviveRequest();
         Assert.Equal(0, gc.allowRevive);
         Assert.False(gc.revivePage.activeSelf);
@@ -212,12 +207,12 @@ public class SaveAndShopTests : TestBase
     [Fact]
     public void Shop()
     {
-        S.LoadGame();
-        NA.Instance = new NoodleAds();
-        NA.Instance.Initialize(true);
+        SaveLoadHandler.LoadGame();
+        NoodleSingleton<NoodleAds>.Instance = new NoodleAds();
+        NoodleSingleton<NoodleAds>.Instance.Initialize(true);
         SHOP s = null;
         TimedEventsManager t = null;
-        E.Build(() =>
+        EngineHost.Build(() =>
         {
             new GameObject().AddComponent<AdManager>();
             t = new GameObject().AddComponent<TimedEventsManager>();
@@ -234,9 +229,9 @@ public class SaveAndShopTests : TestBase
         Assert.Equal("0", s.moneyTxt.text);
         s.AdCurrencyRequest();
         Assert.False(e.completed);
-        NA.Instance.EndRewardedAd(true);
+        NoodleSingleton<NoodleAds>.Instance.EndRewardedAd(true);
         Assert.True(e.completed);
-        E.Frame();
+        EngineHost.Frame();
         Assert.False(s.freeCoinOption.activeSelf);
         e.completed = false;
         NoodleStore.ReportPaid("1500_Coins");
@@ -246,7 +241,7 @@ public class SaveAndShopTests : TestBase
         s.AdCurrencyRequest();
         Assert.True(e.completed);
         Assert.True(Core().noAds);
-        Assert.Equal(1700, S.currencyData.coins);
+        Assert.Equal(1700, SaveLoadHandler.currencyData.coins);
     }
 
     [Fact]
@@ -254,37 +249,37 @@ public class SaveAndShopTests : TestBase
     {
         StartingUIPage p = null;
         TimedEventsManager t = null;
-        E.Build(() =>
+        EngineHost.Build(() =>
         {
-            new GameObject().AddComponent<G>().poses = new[] { new G.Pose(), new G.Pose { hasNotification = true } };
+            new GameObject().AddComponent<GeneralGameController>().poses = new[] { new GeneralGameController.Pose(), new GeneralGameController.Pose { hasNotification = true } };
             t = new GameObject().AddComponent<TimedEventsManager>();
             t.timedEvents.allEvents.Add(new TimedEvent { days = 1 });
             p = new GameObject().AddComponent<StartingUIPage>();
             p.poseDexAlert = Go();
             p.shopAlert = Go();
         });
-        E.Frame();
+        EngineHost.Frame();
         Assert.True(p.poseDexAlert.activeSelf && p.shopAlert.activeSelf);
-        G.instance.poses[1].hasNotification = false;
+        GeneralGameController.instance.poses[1].hasNotification = false;
         t.timedEvents.allEvents[0].completed = true;
-        E.Frame();
+        EngineHost.Frame();
         Assert.False(p.poseDexAlert.activeSelf || p.shopAlert.activeSelf);
     }
 
     [Fact]
     public void Modes()
     {
-        E.AddScene("Main", () => new GameObject().AddComponent<TimeChallengeMode>());
-        E.AddScene("Cos", () => { });
-        var g = Make<G>();
+        EngineHost.AddScene("Main", () => new GameObject().AddComponent<TimeChallengeMode>());
+        EngineHost.AddScene("Cos", () => { });
+        var g = Make<GeneralGameController>();
         var l = Make<SceneLoader>(x => { x.preloadMainSceneOnAwake = false; x.CosmeticSceneID = 1; });
         l.LoadCosmeticScene();
-        Assert.Equal(G.Scene.cosmetic, g.currentScene);
-        g.gameMode = G.GameMode.timeChallenge;
+        Assert.Equal(GeneralGameController.Scene.cosmetic, g.currentScene);
+        g.gameMode = GeneralGameController.GameMode.timeChallenge;
         l.LoadMainMenu();
-        Assert.Equal(G.GameMode.freeClimb, g.gameMode);
-        Assert.Equal(G.Scene.freeClimb, g.currentScene);
-        E.Frames(2);
-        Assert.Equal(G.GameMode.timeChallenge, g.gameMode);
+        Assert.Equal(GeneralGameController.GameMode.freeClimb, g.gameMode);
+        Assert.Equal(GeneralGameController.Scene.freeClimb, g.currentScene);
+        EngineHost.Frames(2);
+        Assert.Equal(GeneralGameController.GameMode.timeChallenge, g.gameMode);
     }
 }
