@@ -16,7 +16,6 @@ namespace PlayFab.ClientModels
     public class LoginResult
     {
         public string PlayFabId;
-        public bool NewlyCreated;
     }
 
     public class ExecuteCloudScriptRequest
@@ -26,7 +25,6 @@ namespace PlayFab.ClientModels
 
     public class ExecuteCloudScriptResult
     {
-        public string FunctionName;
         public object FunctionResult;
         public List<LogStatement> Logs = new List<LogStatement>();
         public ScriptExecutionError Error;
@@ -39,7 +37,6 @@ namespace PlayFab.ClientModels
 
     public class ScriptExecutionError
     {
-        public string Error;
         public string Message;
     }
 
@@ -112,7 +109,7 @@ namespace PlayFab
             }
             if (created) userData[request.CustomId] = new Dictionary<string, string>();
             playFabId = request.CustomId;
-            resultCallback(new LoginResult { PlayFabId = playFabId, NewlyCreated = created });
+            resultCallback(new LoginResult { PlayFabId = playFabId });
         }
 
         public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback)
@@ -125,11 +122,7 @@ namespace PlayFab
                 error.ErrorDetails = new Dictionary<string, List<string>> { { "FunctionName", new List<string> { request.FunctionName } } };
                 errorCallback(error);
             }
-            else
-            {
-                reply.FunctionName = request.FunctionName;
-                resultCallback(reply);
-            }
+            else resultCallback(reply);
         }
 
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
