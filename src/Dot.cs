@@ -16,7 +16,6 @@ public class Dot : MonoBehaviour
     /// Seconds the hold lasts; -1 means it has no lifetime.
     /// </summary>
     private float lifeTime = -1;
-    private float timeLeft = -1;
 
     void Start()
     {
@@ -35,13 +34,12 @@ public class Dot : MonoBehaviour
     public void Reset()
     {
         gameObject.SetActive(true);
-        timeLeft = lifeTime;
         Init();
     }
 
     public void Init()
     {
         if (randomColors.Length > 0) spriteRenderer.color = randomColors[colorID];
-        timeTxt.text = timeLeft < 0 ? string.Empty : Mathf.RoundToInt(timeLeft).ToString();
+        timeTxt.text = lifeTime < 0 ? string.Empty : Mathf.RoundToInt(lifeTime).ToString();
     }
 }

@@ -4,9 +4,9 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-    public enum ButtonSizes { Small, Medium, Large }
+    public enum ButtonSizes { Small }
 
-    public enum TitleAlignments { Left, Centered, Right }
+    public enum TitleAlignments { Left }
 
     public sealed class ButtonAttribute : Attribute
     {

@@ -296,7 +296,7 @@ namespace UnityEngine
                 if (m == null) continue;
                 try
                 {
-                    if (m.Invoke(b, args) is IEnumerator routine) b.StartCoroutine(routine);
+                    m.Invoke(b, args);
                 }
                 catch (TargetInvocationException e)
                 {
@@ -334,8 +334,7 @@ namespace UnityEngine
                 if (endOfFrame || c.wait is WaitForEndOfFrame) ready = endOfFrame && c.wait is WaitForEndOfFrame;
                 else if (c.frame == Time.frameCount) ready = false;
                 else if (c.wait is WaitForSeconds) ready = Time.time >= c.resumeAt;
-                else if (c.wait is AsyncOperation op) ready = op.isDone;
-                else ready = !(c.wait is Coroutine inner) || inner.done;
+                else ready = !(c.wait is AsyncOperation op) || op.isDone;
                 if (ready) Step(c);
             }
             coroutines.RemoveAll(c => c.done);

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log }
 
     public static class Debug
     {
