@@ -107,8 +107,6 @@ static class Program
     {
         GameObject coin = EngineHost.Prefab("Coin", typeof(CircleCollider2D), typeof(Collectables));
         coin.layer = DotLayer;
-        // Inactive, so a tile shows only the collectables its level places.
-        coin.SetActive(false);
         return coin;
     }
 

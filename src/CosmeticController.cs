@@ -96,6 +96,7 @@ public class CosmeticController : MonoBehaviour
         // Only unlocked purchases get a slot; a still-locked item is left to the existing locked
         // placeholder.
         if(itemBase.locked == false) StartCoroutine(DelaySpawn(itemBase, bodyPart));
+        onConfirmPuchaseEvent.Invoke();
     }
 
     IEnumerator DelaySpawn(ArrayBase itemBase, CosmeticPart bodyPart)

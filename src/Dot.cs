@@ -15,6 +15,7 @@ public class Dot : MonoBehaviour
     /// <summary>
     /// Seconds the hold lasts; -1 means it has no lifetime.
     /// </summary>
+    [SerializeField]
     private float lifeTime = -1;
 
     void Start()

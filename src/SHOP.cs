@@ -155,6 +155,7 @@ public class SHOP : MonoBehaviour
     {
         bank.Add(Amount);
         SaveLoadHandler.SaveCurrencyData();
+        Refresh();
     }
 
     public void PurchaseSuccessfulListener(string productID)

@@ -119,6 +119,8 @@ public class CosmeticTests : TestBase
     public void BuyingUnlocksAndAddsSlot()
     {
         Fix();
+        int raised = 0;
+        cc.onConfirmPuchaseEvent.AddListener(() => raised++);
         var it = ls[2].list[2];
         SaveLoadHandler.currencyData.coins = 5;
         S(ps[2], 0).EquipThis();
@@ -129,9 +131,11 @@ public class CosmeticTests : TestBase
         Assert.Equal(5, cp.bank.coins);
         Assert.Equal(3, ps[2].bttn.Count);
         Assert.Empty(SaveLoadHandler.cosmeticData.unlocked);
+        Assert.Equal(0, raised);
         SaveLoadHandler.currencyData.coins = 15;
         cp.Confirm();
         Assert.False(it.locked);
+        Assert.Equal(1, raised);
         Assert.Equal(5, cp.bank.coins);
         Assert.False(cp.panel.activeSelf);
         EngineHost.Frame(0.9f);

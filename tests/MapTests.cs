@@ -146,14 +146,17 @@ public class MapTests : TestBase
     public void EditorButtonsAdjustMap()
     {
         var map = new GameObject("m").AddComponent<HandPlacedMapController>();
-        var dots = new[] { Hold(Child(map.transform)), Hold(Child(Child(map.transform).transform)) };
+        var held = Hold(Child(map.transform));
+        held.SetTime(5);
+        var dots = new[] { Hold(Child(Child(map.transform).transform)), Object.Instantiate(held, map.transform) };
         foreach (var d in dots)
         {
             d.colorID = 1;
             d.timeTxt.text = "9";
         }
         map.UpdateShowDotColourAndTime();
-        Assert.All(dots, d => Assert.True(d.spriteRenderer.color.g == 0 && d.timeTxt.text == ""));
+        Assert.All(dots, d => Assert.True(d.spriteRenderer.color.g == 0));
+        Assert.Equal(("", "5"), (dots[0].timeTxt.text, dots[1].timeTxt.text));
         var s = new GameObject("s", typeof(SliderDot)).AddComponent<CapsuleCollider2D>();
         s.size = new Vector2(1, 6.06f);
         var g = Child(s.transform);

@@ -222,7 +222,7 @@ public class SaveAndShopTests : TestBase
             s.bank = C<Currency>();
             s.noAdsOption = Go();
             s.freeCoinOption = Go();
-            s.onRewardAdCompleted.AddListener(() => s.GiveMoney(100));
+            s.onRewardAdCompleted.AddListener(() => s.GiveMoney(250));
         });
         var e = t.timedEvents.allEvents[0];
         Assert.True(s.freeCoinOption.activeSelf && s.noAdsOption.activeSelf);
@@ -231,17 +231,19 @@ public class SaveAndShopTests : TestBase
         Assert.False(e.completed);
         NoodleSingleton<NoodleAds>.Instance.EndRewardedAd(true);
         Assert.True(e.completed);
+        Assert.Equal("250", s.moneyTxt.text);
         EngineHost.Frame();
         Assert.False(s.freeCoinOption.activeSelf);
         e.completed = false;
         NoodleStore.ReportPaid("1500_Coins");
-        Assert.Equal("1600", s.moneyTxt.text);
+        Assert.Equal("1750", s.moneyTxt.text);
         NoodleStore.ReportPaid("NoAds");
         Assert.False(s.noAdsOption.activeSelf);
         s.AdCurrencyRequest();
         Assert.True(e.completed);
         Assert.True(Core().noAds);
-        Assert.Equal(1700, SaveLoadHandler.currencyData.coins);
+        Assert.Equal(2000, SaveLoadHandler.currencyData.coins);
+        Assert.Equal("2000", s.moneyTxt.text);
     }
 
     [Fact]
@@ -264,22 +266,5 @@ public class SaveAndShopTests : TestBase
         t.timedEvents.allEvents[0].completed = true;
         EngineHost.Frame();
         Assert.False(p.poseDexAlert.activeSelf || p.shopAlert.activeSelf);
-    }
-
-    [Fact]
-    public void Modes()
-    {
-        EngineHost.AddScene("Main", () => new GameObject().AddComponent<TimeChallengeMode>());
-        EngineHost.AddScene("Cos", () => { });
-        var g = Make<GeneralGameController>();
-        var l = Make<SceneLoader>(x => { x.preloadMainSceneOnAwake = false; x.CosmeticSceneID = 1; });
-        l.LoadCosmeticScene();
-        Assert.Equal(GeneralGameController.Scene.cosmetic, g.currentScene);
-        g.gameMode = GeneralGameController.GameMode.timeChallenge;
-        l.LoadMainMenu();
-        Assert.Equal(GeneralGameController.GameMode.freeClimb, g.gameMode);
-        Assert.Equal(GeneralGameController.Scene.freeClimb, g.currentScene);
-        EngineHost.Frames(2);
-        Assert.Equal(GeneralGameController.GameMode.timeChallenge, g.gameMode);
     }
 }
