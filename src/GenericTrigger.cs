@@ -13,7 +13,8 @@ public class GenericTrigger : MonoBehaviour
     void OnTriggerEnter2D(Collider2D col2D)
     {
         // Is the object that enters the collision tagged 'Player'?
-        if (col2D.tag == "Player")
+        // Trigger messages still reach a disabled component, so enabled is checked as well.
+        if (enabled && col2D.tag == "Player")
         {
             OnTrigger.Invoke();
             // Disabling the component stops the event from firing again.

@@ -41,8 +41,14 @@ public class RewardsManager : MonoBehaviour
                 Debug.Log("Daily reward result: " + result.FunctionResult);
             }
 
+            if(result.Error!=null)
+            {
+                Debug.LogError($"{result.Error} -- {result.Error.Message}");
+                return;
+            }
+
             // The result is compared as text, so only the exact string "True" counts as a grant,
-            // and a null result throws here.
+            // and a null result with no script error throws here.
             if(result.FunctionResult.ToString() == "True")
             {
                 if(debugMode)
@@ -82,8 +88,8 @@ public class RewardsManager : MonoBehaviour
     {
         if (PlayFabClientAPI.IsClientLoggedIn())
         {
-            // A missing result ends the handler silently, before the script error is checked.
-            if (result.FunctionResult == null)
+            // A missing result with no script error ends the handler silently.
+            if (result.FunctionResult == null && result.Error == null)
             {
                 return;
             }
@@ -216,6 +222,12 @@ public class RewardsManager : MonoBehaviour
             if (debugMode)
             {
                 Debug.Log("Daily Share reward result: " + result.FunctionResult);
+            }
+
+            if (result.Error != null)
+            {
+                Debug.LogError($"{result.Error} -- {result.Error.Message}");
+                return;
             }
 
             if (result.FunctionResult.ToString() == "True")

@@ -21,14 +21,14 @@ public class SelectAppearance : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        // Picks the first slot of each list; ChooseThis does nothing if that one is already
-        // equipped.
-        if (skinSlots.Length > 0)
+        // Picks the first slot of a list only when no slot holds the equipped item, so the
+        // player's choice is kept.
+        if (skinSlots.Length > 0 && System.Array.FindIndex(skinSlots, s => s.id == GeneralGameController.instance.cosmetics.SkinColor) < 0)
         {
             skinSlots[0].ChooseThis();
         }
 
-        if (hairSlots.Length > 0)
+        if (hairSlots.Length > 0 && System.Array.FindIndex(hairSlots, s => s.id == GeneralGameController.instance.cosmetics.HairStyle) < 0)
         {
             hairSlots[0].ChooseThis();
         }

@@ -75,8 +75,9 @@ public class YouDiedPage : MonoBehaviour
             // For example, 2.5 seconds left of 5 gives a half-full bar.
             timerBar.fillAmount = currentTime / timerDuration;
         }
-        // The countdown pauses while the shop is open or an ad is playing, and resumes otherwise.
-        if (!shop.activeSelf && !playingAd)
+        // The countdown pauses while the shop is open or an ad is playing, and resumes otherwise
+        // while time is left, so TimesUp runs once.
+        if (!shop.activeSelf && !playingAd && currentTime > 0)
         {
             countingDown = true;
         } else

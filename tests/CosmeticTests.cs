@@ -164,6 +164,7 @@ public class CosmeticTests : TestBase
         Fix();
         SelectAppearanceSlots[] s = null;
         CharacterUI ch = null;
+        SelectAppearance pg = null;
         int n = 0;
         EngineHost.Build(() =>
         {
@@ -178,7 +179,7 @@ public class CosmeticTests : TestBase
             ch = C<CharacterUI>();
             AccessoryUI[] L() => new[] { G(ch.transform, typeof(Image), typeof(AccessoryUI)).GetComponent<AccessoryUI>() };
             (ch.db, ch.skin, ch.hair) = (db, L(), L());
-            var pg = C<SelectAppearance>();
+            pg = C<SelectAppearance>();
             (pg.characterUI, pg.skinSlots, pg.hairSlots) = (ch, s[..2], s[2..4]);
         });
         Assert.Same(ls[0].list[2], s[1].item);
@@ -197,6 +198,10 @@ public class CosmeticTests : TestBase
         Assert.Equal((1, 2), (Cos.HairStyle, n));
         Assert.Equal(new[] { true, false, false, true }, s[..4].Select(x => x.selected.activeSelf));
         Assert.Same(ls[1].list[1].layers[0], Spr(ch.hair[0]));
+        pg.gameObject.SetActive(false);
+        pg.gameObject.SetActive(true);
+        EngineHost.Frames(2);
+        Assert.Equal((1, 1, 2), (Cos.SkinColor, Cos.HairStyle, n));
         Assert.Equal(new[] { "SKIN id Out of range, please check 9" }, errors);
     }
 

@@ -82,6 +82,7 @@ public class EngineJobsTests : TestBase
         g.gameObject.SendMessage("OnTriggerEnter2D", col);
         col.tag = "Player";
         g.gameObject.SendMessage("OnTriggerEnter2D", col);
+        g.gameObject.SendMessage("OnTriggerEnter2D", col);
         Assert.Equal(1, hits);
     }
 
