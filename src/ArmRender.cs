@@ -51,10 +51,9 @@ public class ArmRender : MonoBehaviour
 
         for (int i = 0; i < points.Length; i++)
         {
-            var t = (float)i ;
             // Spreads the samples across the spline parameter from 0 to just under WP.Count; with
-            // 10 points and 4 waypoints, t runs 0, 0.4, up to 3.6.
-            points[i] = CatmullRomSpline.GetPosition(WP,t/points.Length*WP.Count);
+            // 10 points and 4 waypoints, the parameter runs 0, 0.4, up to 3.6.
+            points[i] = CatmullRomSpline.GetPosition(WP,(float)i/points.Length*WP.Count);
         }
         
 

@@ -98,8 +98,7 @@ public class DotsGrid : MonoBehaviour
 
         // Mixes the tile position into the seed, so neighbouring tiles differ. Example: seed 5 at
         // (2, 3) gives 5 + 2000 + 3 = 2008.
-        int c = seed + Mathf.RoundToInt(transform.position.x) * 1000 + Mathf.RoundToInt(transform.position.y);
-        gridSeed = c;
+        gridSeed = seed + Mathf.RoundToInt(transform.position.x) * 1000 + Mathf.RoundToInt(transform.position.y);
 
         startLine.SetActive(false);
         heightLine.SetActive(false);
@@ -124,7 +123,7 @@ public class DotsGrid : MonoBehaviour
             }
 
         }
-        Reset(c);
+        Reset(gridSeed);
     }
 
     /// <summary>

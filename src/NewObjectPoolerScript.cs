@@ -22,7 +22,7 @@ public class NewObjectPoolerScript : MonoBehaviour
 
         for (int i = 0; i < pooledAmount; i++)
         {
-            GameObject go = Instantiate(pooledObject) as GameObject;
+            GameObject go = Instantiate(pooledObject);
             go.SetActive(false);
             go.transform.parent = transform;
             pooledObjects.Add(go);
@@ -45,7 +45,7 @@ public class NewObjectPoolerScript : MonoBehaviour
         {
             // A grown object is returned active; the caller must deactivate it to give it back to
             // the pool.
-            GameObject go = Instantiate(pooledObject) as GameObject;
+            GameObject go = Instantiate(pooledObject);
             go.transform.parent = transform;
             pooledObjects.Add(go);
             return go;

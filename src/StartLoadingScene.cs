@@ -85,7 +85,7 @@ public class StartLoadingScene : MonoBehaviour
         {
             t += Time.deltaTime;
             // For example, progress 0.45 / 0.9 = 0.5, which shows as 50%.
-            progress = (int)Mathf.RoundToInt(Mathf.Clamp01(operation.progress / 0.9f) * 100);
+            progress = Mathf.RoundToInt(Mathf.Clamp01(operation.progress / 0.9f) * 100);
             percentageTxt.text = progress + "%";
 
             if (progressFill != null)
@@ -95,7 +95,7 @@ public class StartLoadingScene : MonoBehaviour
             
             // The scene activates only once loading reaches 0.9 and more than two seconds have
             // passed.
-            if (operation.progress >= 0.9f && t > 2)
+            if (operation.progress >= 0.9f && t > minLoadingTime)
             {
                 operation.allowSceneActivation = true;
             }
