@@ -31,8 +31,8 @@ public class DotsGrid : MonoBehaviour
 
     public int gridSeed;
 
-    [ButtonAttribute(ButtonSizes.Small)]
-    [PropertyTooltipAttribute("Init")]
+    [Button(ButtonSizes.Small)]
+    [PropertyTooltip("Init")]
     public void InitWithoutParameter()
     {
         for (int i = dotParent.childCount - 1; i >= 0; i--)
@@ -130,7 +130,7 @@ public class DotsGrid : MonoBehaviour
     /// Creates a fixed stock of 20 dots and 30 collectables; Reset activates only as many as the
     /// current level asks for.
     /// </summary>
-    [ButtonAttribute(ButtonSizes.Small)]
+    [Button(ButtonSizes.Small)]
     public void GenerateDots(int newSeed)
     {
         // Seeds Unity's global Random, so the dot colours and collectable types repeat for the

@@ -7,8 +7,8 @@ using Sirenix.OdinInspector;
 public class HandPlacedMapController : MonoBehaviour
 {
     Dot[] dots;
-    [ButtonAttribute(ButtonSizes.Small)]
-    [PropertyTooltipAttribute("Clear Dots")]
+    [Button(ButtonSizes.Small)]
+    [PropertyTooltip("Clear Dots")]
     public void UpdateShowDotColourAndTime()
     {
         dots = GetComponentsInChildren<Dot>();
