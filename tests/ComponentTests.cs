@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Utilities;
 using Xunit;
 
-public class EngineJobsTests : TestBase
+public class ComponentTests : TestBase
 {
     static string Scenes()
     {
